@@ -8,9 +8,10 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Newtonsoft.Json;
 using Obsalin.Component;
-using SunnyUI;
+using Obsalin.Shared.WebView2;
 using WebView2.DevTools.Dom;
 using Z.ExtensionMethods.Object.Common;
+using HtmlElement = WebView2.DevTools.Dom.HtmlElement;
 
 namespace Obsalin
 {
@@ -304,6 +305,108 @@ namespace Obsalin
                 await ExecuteCommand();
                 await Task.Delay(2000);
             }
+        }
+
+        private const string HomeUrl = "https://www.spainhouses.net/";
+        private const string _startPath = "NeumBihCom";
+        private const string _tempPath = "temp.json";
+        private readonly string ToolName = "NeumBihCom";
+
+        public readonly Account Account;
+        private readonly dynamic FrmMenu;
+        private readonly DataService _service = new DataService(_startPath);
+        private readonly List<string> _commands = new List<string>();
+        private WebView2Browser Browser;
+        private DevToolsContext Driver;
+        private Process process;
+
+        public AppSession Session { get; }
+
+        public AppResult Result { get; }
+
+        private string SessionPath => Path.Combine(_startPath, $"{this.Account.Code}_{this.Account.Id}.json");
+
+        public FrmNeumBihCom(Account account, dynamic frmMenu)
+        {
+            this.InitializeComponent();
+            this.Account = account;
+            this.FrmMenu = frmMenu;
+            Directory.CreateDirectory(_startPath);
+            if (!File.Exists(Path.Combine(_startPath, _tempPath)))
+                File.WriteAllText(Path.Combine(_startPath, _tempPath), "{}");
+            this.Session = File.Exists(this.SessionPath)
+                ? JsonConvert.DeserializeObject<AppSession>(File.ReadAllText(this.SessionPath))
+                : new AppSession(account.Code, this.ToolName, new AppSettings());
+            this.Result = new AppResult(this.Session.Results);
+            this.Browser = new WebView2Browser(this.webView21);
+        }
+
+        private async void FrmNeumBihCom_Load(object sender, EventArgs e)
+        {
+            await this.SpainhousesProcess();
+            this.InitComponents();
+        }
+
+        /// <summary>
+        /// Starts the browser (a fresh one when the last one was killed) and opens the home page.
+        /// </summary>
+        private async Task SpainhousesProcess()
+        {
+            await this.webView21.EnsureCoreWebView2Async();
+            this.process = Process.GetProcessById((int)this.webView21.CoreWebView2.BrowserProcessId);
+            this.Driver = new DevToolsContext(this.webView21.CoreWebView2);
+            RequestInterceptCommunicator.Instance.Attach(this.webView21);
+            this.InitFilterUrls();
+            await this.Browser.NavigateAndWaitAsync(HomeUrl, 30000);
+        }
+
+        private void BtnCrawl_Click(object sender, EventArgs e)
+        {
+            this.stopCrawlBtn.Enabled = true;
+            this.timerSaveToDb.Enabled = true;
+            this.ScrollAndNextPage();
+        }
+
+        private void stopCrawlBtn_Click(object sender, EventArgs e)
+        {
+            this.stopCrawlBtn.Enabled = false;
+        }
+
+        private Task<HtmlElement> FindSingleElement(string selector)
+        {
+            return WebView2Helper.FindElementSafe(this.Driver, selector, true);
+        }
+
+        private async Task<List<HtmlElement>> FindMultipleElement(string selector)
+        {
+            return (await this.Driver.QuerySelectorAllAsync(selector)).ToList();
+        }
+
+        private async Task ClickHrefByUrl(string url)
+        {
+            var link = await this.FindSingleElement($"a[href='{url}']");
+            if (link != null)
+                await link.ClickAsync();
+        }
+
+        /// <summary>True once the result list is on the page.</summary>
+        private async Task<bool> GetHit()
+        {
+            return await this.FindSingleElement("#my-classio-results div.row.list") != null;
+        }
+
+        private void AppendCommand(string command)
+        {
+            this._commands.Add(command);
+        }
+
+        /// <summary>Runs the queued scripts as one and empties the queue.</summary>
+        private async Task ExecuteCommand()
+        {
+            string script = string.Join(Environment.NewLine, this._commands);
+            this._commands.Clear();
+            if (script.Length > 0)
+                await this.webView21.ExecuteScriptAsync(script);
         }
 
         protected override void Dispose(bool disposing)

@@ -1,7 +1,6 @@
 namespace Obsalin
 {
     using System;
-    using StringHelper = Obsalin.StringHelper;
     using Sunny.UI;
     using System.Collections.Generic;
 
@@ -96,6 +95,50 @@ namespace Obsalin
         {
             if (this.SdhInit)
                 this.SetFilterPhoneInitial();
+        }
+        private void Username_TextChanged(
+            object sender,
+            EventArgs e
+        )
+        {
+            if (this.SdhInit)
+                this.Session.Cfg.Username = this.Username.Text;
+        }
+        private void Password_TextChanged(
+            object sender,
+            EventArgs e
+        )
+        {
+            if (this.SdhInit)
+                this.Session.Cfg.Password = this.Password.Text.EncryptRSA(Module1.SERT(@"ꕝ", 1601339842));
+        }
+        private void Interval_TextChanged(
+            object sender,
+            EventArgs e
+        )
+        {
+            if (!this.SdhInit)
+                return;
+            var cfg = this.Session.Cfg;
+            cfg.IntervalListMin = Seconds(this.IntervalListMin, cfg.IntervalListMin);
+            cfg.IntervalListMax = Seconds(this.IntervalListMax, cfg.IntervalListMax);
+            cfg.IntervalNextPageMin = Seconds(this.IntervalNextPageMin, cfg.IntervalNextPageMin);
+            cfg.IntervalNextPageMax = Seconds(this.IntervalNextPageMax, cfg.IntervalNextPageMax);
+            cfg.IntervalDetailMin = Seconds(this.IntervalDetailMin, cfg.IntervalDetailMin);
+            cfg.IntervalDetailMax = Seconds(this.IntervalDetailMax, cfg.IntervalDetailMax);
+        }
+        /// <summary>The box's whole seconds, or current while it holds no number.</summary>
+        private static int Seconds(UITextBox box, int current)
+        {
+            return int.TryParse(box.Text, out int seconds) ? seconds : current;
+        }
+        private void FilterUrls_TextChanged(
+            object sender,
+            EventArgs e
+        )
+        {
+            if (this.SdhInit)
+                this.Session.Cfg.FilterUrls = this.FilterUrls.Text;
         }
         public void SetCfg(
             AppSettings cfg

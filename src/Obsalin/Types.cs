@@ -37,4 +37,12 @@ namespace Obsalin
 
         public string verification_status { get; set; }
     }
+
+    public class ZooplaCoUkUserImages
+    {
+    }
+
+    public class ZooplaCoUkShowroomAddress
+    {
+    }
 }
