@@ -61,7 +61,7 @@ namespace Obsalin.Tests
             var end = DateTime.Now.AddSeconds(seconds);
             while (!Call(condition))
             {
-                Assert.True(DateTime.Now < end, "timed out");
+                Assert.True(DateTime.Now < end, "timed out; UI errors: " + string.Join("\n", Errors));
                 Thread.Sleep(200);
             }
         }

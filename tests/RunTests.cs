@@ -14,6 +14,15 @@ namespace Obsalin.Tests
             session.Cfg.IntervalDetailMax = 0;
         }
 
+        /// <summary>A user starts once the home page has loaded (the browser asks for its icon then).</summary>
+        private static AppPlugin OpenLoaded(Site site, string code, Host host)
+        {
+            var plugin = Ui.Open(code, host, NoWait);
+            Ui.Until(() => site.Count("/favicon.ico") > 0, 30);
+            Thread.Sleep(1000);
+            return plugin;
+        }
+
         [Fact]
         public void StartScrapesEachResultLinkOnceIntoTheStoreAndTheSession()
         {
@@ -22,7 +31,7 @@ namespace Obsalin.Tests
             {
                 site.Add("/", Site.Results("[[1, 2, 1]]"));
                 var host = new Host();
-                var plugin = Ui.Open("run", host, NoWait);
+                var plugin = OpenLoaded(site, "run", host);
                 var form = plugin.FrmPlugin;
 
                 Ui.Call(() => plugin.Start());
@@ -51,7 +60,7 @@ namespace Obsalin.Tests
             using (var site = new Site())
             {
                 site.Add("/", Site.Results("[[1, 2]]"));
-                var plugin = Ui.Open("stop", new Host(), NoWait);
+                var plugin = OpenLoaded(site, "stop", new Host());
                 var form = plugin.FrmPlugin;
 
                 Ui.Call(() => plugin.Start());

@@ -22,6 +22,8 @@ namespace Obsalin
             if (this.Session.LastProcess == EkstraCType.Links.Value)
             {
                 this.ShowRunning();
+                // The walk goes on while the stop-crawl button is enabled.
+                this.stopCrawlBtn.Enabled = true;
                 this.GetDetail();
             }
         }
