@@ -66,7 +66,6 @@ namespace Obsalin.Tests
             }
         }
 
-        /// <summary>A private field of the form, such as one of its controls.</summary>
         public static T Get<T>(object form, string name) =>
             (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 
@@ -89,7 +88,6 @@ namespace Obsalin.Tests
             return plugin;
         }
 
-        /// <summary>Empties the plug-in's folder and forgets errors of earlier tests.</summary>
         public static void Reset()
         {
             if (Directory.Exists("NeumBihCom"))
@@ -103,10 +101,7 @@ namespace Obsalin.Tests
                 : new string[0];
     }
 
-    /// <summary>
-    /// The site, served over HTTPS on 127.0.0.1; the browser reaches it at its own host name.
-    /// A path answers its bodies in turn, the last one from then on.
-    /// </summary>
+    /// <summary>The site over HTTPS on 127.0.0.1. A path answers its bodies in turn, then the last.</summary>
     public sealed class Site : IDisposable
     {
         public readonly List<string> Requests = new List<string>();
@@ -131,10 +126,7 @@ namespace Obsalin.Tests
                 return Requests.FindAll(x => x == path).Count;
         }
 
-        /// <summary>
-        /// A results page whose list shows pages[n] (listing ids) after n clicks on its next button,
-        /// disabled on the last. A listing opens in place, with the csrf cookie and a call of the offers API.
-        /// </summary>
+        /// <summary>Listing ids of each result page; a listing opens in place and calls the offers API.</summary>
         public static string Results(string pages) => @"<html><head><meta name='csrf-token' content='tok'></head><body>
 <div id='my-classio-results'><div class='row list'></div><a id='next' aria-label='Next page' rel='next' href='#'>Next</a></div>
 <script>

@@ -15,9 +15,8 @@ namespace Obsalin.Tests
             var plugin = Ui.Open("options", new Host(), s => { s.Cfg.Username = "ann"; s.Cfg.IntervalDetailMax = 9; });
 
             Ui.Post(() => Ui.Get<Button>(plugin.FrmPlugin, "BtnOtherOptions").PerformClick());
-            Ui.Until(() => Application.OpenForms.OfType<FrmNeumBihComSetting>().Any(), 10);
+            Ui.Until(() => Application.OpenForms.OfType<FrmNeumBihComSetting>().Any(f => Box<TextBox>(f, "Username").Text == "ann"), 10);
             var dialog = Ui.Call(() => Application.OpenForms.OfType<FrmNeumBihComSetting>().First());
-            Assert.Equal("ann", Ui.Call(() => Box<TextBox>(dialog, "Username").Text));
             Assert.Equal("9", Ui.Call(() => Box<TextBox>(dialog, "IntervalDetailMax").Text));
             Assert.Equal("999-999-9999", Ui.Call(() => Box<ComboBox>(dialog, "PhoneFormat").Text));
 
@@ -45,7 +44,7 @@ namespace Obsalin.Tests
             var restarted = Ui.Open("options", new Host(), show: false);
             var again = Ui.Call(() => new FrmNeumBihComSetting(restarted.FrmPlugin.Session));
             Ui.Call(() => again.Show());
-            Assert.Equal("bob", Ui.Call(() => Box<TextBox>(again, "Username").Text));
+            Ui.Until(() => Box<TextBox>(again, "Username").Text == "bob", 10);
             Assert.Equal("secret", Ui.Call(() => Box<TextBox>(again, "Password").Text));
             Assert.Equal("3", Ui.Call(() => Box<TextBox>(again, "IntervalListMin").Text));
 

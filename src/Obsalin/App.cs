@@ -37,7 +37,7 @@ namespace Obsalin
         public string GetDetail { get; set; } = "Get detail";
         public string NextPage { get; set; } = "Next page";
         public string Seconds { get; set; } = "seconds";
-        public string FilterBlockedUrls { get; set; } = "Block requests whose URL contains (one filter, or several joined by ⣁)";
+        public string FilterBlockedUrls { get; set; } = "Blocked URLs (joined by ⣁)";
         public string ResetDefault { get; set; } = "Reset to default";
         public string PhoneInitial { get; set; } = "phone initials to keep";
         public string DuplicateData { get; set; } = "duplicate data";

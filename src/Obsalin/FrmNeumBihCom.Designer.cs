@@ -1,14 +1,14 @@
+using System;
+using System.ComponentModel;
 using System.Drawing;
+using System.Windows.Forms;
 using Sunny.UI;
 
 namespace Obsalin
 {
     partial class FrmNeumBihCom
     {
-        /// <summary>
-        /// Required designer variable.
-        /// </summary>
-        private System.ComponentModel.IContainer components = null;
+        private IContainer components = null;
 
         #region Windows Form Designer generated code
 
@@ -18,7 +18,7 @@ namespace Obsalin
         /// </summary>
         private void InitializeComponent()
         {
-            this.components = new System.ComponentModel.Container();
+            this.components = new Container();
             this.Category = new UITextBox();
             this.LimitResults = new UITextBox();
             this.SaveToList = new UIComboBox();
@@ -38,9 +38,9 @@ namespace Obsalin
             this.Waiting = new UILabel();
             this.webView21 = new Microsoft.Web.WebView2.WinForms.WebView2();
             this.TxtLog = new UITextBox();
-            this.TimerWaiting = new System.Windows.Forms.Timer(this.components);
-            this.timerSaveSetting = new System.Windows.Forms.Timer(this.components);
-            this.timerSaveToDb = new System.Windows.Forms.Timer(this.components);
+            this.TimerWaiting = new Timer(this.components);
+            this.timerSaveSetting = new Timer(this.components);
+            this.timerSaveToDb = new Timer(this.components);
             this.SuspendLayout();
             this.Category.Location = new Point(10, 10);
             this.Category.Size = new Size(150, 23);
@@ -58,16 +58,16 @@ namespace Obsalin
             this.BtnProses.Location = new Point(550, 10);
             this.BtnProses.Size = new Size(90, 25);
             this.BtnProses.Text = "Start";
-            this.BtnProses.Click += new System.EventHandler(this.OnProses);
+            this.BtnProses.Click += new EventHandler(this.OnProses);
             this.BtnContinue.Location = new Point(650, 10);
             this.BtnContinue.Size = new Size(90, 25);
             this.BtnContinue.Text = "Continue";
             this.BtnContinue.Visible = false;
-            this.BtnContinue.Click += new System.EventHandler(this.BtnContinue_Click);
+            this.BtnContinue.Click += new EventHandler(this.BtnContinue_Click);
             this.BtnOtherOptions.Location = new Point(750, 10);
             this.BtnOtherOptions.Size = new Size(90, 25);
             this.BtnOtherOptions.Text = "Options";
-            this.BtnOtherOptions.Click += new System.EventHandler(this.BtnOtherOptions_Click);
+            this.BtnOtherOptions.Click += new EventHandler(this.BtnOtherOptions_Click);
             this.BtnActions.Location = new Point(850, 10);
             this.BtnActions.Size = new Size(90, 25);
             this.BtnActions.Text = "Actions";
@@ -83,17 +83,17 @@ namespace Obsalin
             this.BtnCrawl.Location = new Point(310, 45);
             this.BtnCrawl.Size = new Size(90, 25);
             this.BtnCrawl.Text = "Crawl";
-            this.BtnCrawl.Click += new System.EventHandler(this.BtnCrawl_Click);
+            this.BtnCrawl.Click += new EventHandler(this.BtnCrawl_Click);
             this.stopCrawlBtn.Location = new Point(410, 45);
             this.stopCrawlBtn.Size = new Size(90, 25);
             this.stopCrawlBtn.Text = "Stop crawl";
             this.stopCrawlBtn.Enabled = false;
-            this.stopCrawlBtn.Click += new System.EventHandler(this.stopCrawlBtn_Click);
+            this.stopCrawlBtn.Click += new EventHandler(this.stopCrawlBtn_Click);
             this.BtnExportToExcel.Location = new Point(510, 45);
             this.BtnExportToExcel.Size = new Size(90, 25);
             this.BtnExportToExcel.Text = "Export";
             this.BtnExportToExcel.Visible = false;
-            this.BtnExportToExcel.Click += new System.EventHandler(this.BtnExportToExcel_Click);
+            this.BtnExportToExcel.Click += new EventHandler(this.BtnExportToExcel_Click);
             this.Progres.Location = new Point(610, 45);
             this.Progres.Size = new Size(230, 23);
             this.Progres.Visible = false;
@@ -106,13 +106,13 @@ namespace Obsalin
             this.TxtLog.Size = new Size(350, 550);
             this.TxtLog.Multiline = true;
             this.TxtLog.ReadOnly = true;
-            this.TxtLog.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.TxtLog.ScrollBars = ScrollBars.Vertical;
             this.TimerWaiting.Interval = 1000;
-            this.TimerWaiting.Tick += new System.EventHandler(this.TimerWaiting_Tick);
+            this.TimerWaiting.Tick += new EventHandler(this.TimerWaiting_Tick);
             this.timerSaveSetting.Interval = 10000;
-            this.timerSaveSetting.Tick += new System.EventHandler(this.timerSaveSetting_Tick);
+            this.timerSaveSetting.Tick += new EventHandler(this.timerSaveSetting_Tick);
             this.timerSaveToDb.Interval = 2000;
-            this.timerSaveToDb.Tick += new System.EventHandler(this.timerSaveToDb_Tick);
+            this.timerSaveToDb.Tick += new EventHandler(this.timerSaveToDb_Tick);
             this.ClientSize = new Size(1000, 640);
             this.Controls.Add(this.Category);
             this.Controls.Add(this.LimitResults);
@@ -135,7 +135,7 @@ namespace Obsalin
             this.Controls.Add(this.TxtLog);
             this.Name = "FrmNeumBihCom";
             this.Text = "NeumBihCom";
-            this.Load += new System.EventHandler(this.FrmNeumBihCom_Load);
+            this.Load += new EventHandler(this.FrmNeumBihCom_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
         }
@@ -161,8 +161,8 @@ namespace Obsalin
         private UILabel Waiting;
         private Microsoft.Web.WebView2.WinForms.WebView2 webView21;
         private UITextBox TxtLog;
-        private System.Windows.Forms.Timer TimerWaiting;
-        private System.Windows.Forms.Timer timerSaveSetting;
-        private System.Windows.Forms.Timer timerSaveToDb;
+        private Timer TimerWaiting;
+        private Timer timerSaveSetting;
+        private Timer timerSaveToDb;
     }
 }
