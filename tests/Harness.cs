@@ -41,6 +41,8 @@ namespace Obsalin.Tests
                 Application.ThreadException += (s, e) => Errors.Add(e.Exception);
                 invoker = new Control();
                 invoker.CreateControl();
+                // Wakes the loop now and then, so that no call from a test waits on an idle loop.
+                new System.Windows.Forms.Timer { Interval = 100, Enabled = true };
                 ready.Set();
                 Application.Run();
             }) { IsBackground = true };
