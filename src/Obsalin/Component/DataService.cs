@@ -37,8 +37,11 @@ namespace Obsalin.Component
             _buffer.Add(item);
         }
 
+        /// <summary>Writes nothing when nothing was buffered: the maps change only beside a buffered item.</summary>
         public void Save()
         {
+            if (_buffer.Count == 0)
+                return;
             foreach (var group in _buffer.GroupBy(x => x.GetType().Name))
             {
                 string path = Path.Combine(_folder, group.Key + ".json");
