@@ -105,9 +105,9 @@ namespace Microsoft.Web.WebView2.Core
                 {
                     await this.Page.GoToAsync(uri).ConfigureAwait(false);
                 }
-                catch (PuppeteerException)
+                catch (Exception)
                 {
-                    // Another navigation took over, or the page did not load in time.
+                    // The navigation failed; it has completed all the same, as for the real control.
                 }
                 this.Raise(this.NavigationCompleted, new CoreWebView2NavigationCompletedEventArgs());
             });
