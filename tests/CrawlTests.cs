@@ -8,27 +8,44 @@ namespace Obsalin.Tests
     public class CrawlTests
     {
         [Fact]
-        public void CrawlKeepsEachNewOfferOfEachListingAndRestartsAtHome()
+        public void CrawlKeepsEachNewOfferOfEachListing()
         {
             Ui.Reset();
             using (var site = new Site())
             {
-                site.Add("/", Site.Results("[[], [1, 2], []]"));
+                site.Add("/", Site.Results("[[], [1, 2]]"));
                 site.Add("/api/offers", Site.Offers(1, 2), Site.Offers(2, 3));
                 var plugin = Ui.Open("crawl", new Host());
-                var form = plugin.FrmPlugin;
-                int browser = Ui.Get<Process>(form, "process").Id;
-                Ui.Call(() => Ui.Get<TextBox>(form, "crawlText").Text = "1");
 
-                Ui.Call(() => Ui.Get<Button>(form, "BtnCrawl").PerformClick());
-                Assert.True(Ui.Call(() => Ui.Get<Button>(form, "stopCrawlBtn").Enabled));
-                Ui.Until(() => Ui.Get<Process>(form, "process").Id != browser && site.Count("/") == 2, 120);
-                Ui.Until(() => Ui.Rows("DetailDto", "Ad").Length == 3, 10);
+                Ui.Call(() => Ui.Get<Button>(plugin.FrmPlugin, "BtnCrawl").PerformClick());
+                Assert.True(Ui.Call(() => Ui.Get<Button>(plugin.FrmPlugin, "stopCrawlBtn").Enabled));
+                Ui.Until(() => Ui.Rows("DetailDto", "Ad").Length == 3, 60);
 
                 Assert.Equal(new[] { "Offer 1", "Offer 2", "Offer 3" }, Ui.Rows("DetailDto", "Ad"));
                 Assert.Equal(new[] { "2026-12-01", "2026-12-02", "2026-12-03" }, Ui.Rows("DetailDto", "HandleDate"));
                 Assert.Equal(2, site.Count("/api/offers"));
                 Assert.Contains("\"3\":", File.ReadAllText("NeumBihCom/list.cache"));
+                Assert.Empty(Ui.Errors);
+                Ui.Call(() => plugin.PluginForm().Close());
+            }
+        }
+
+        [Fact]
+        public void ACrawlTextOfOneRestartsTheBrowserAtHomeAfterTheLastPage()
+        {
+            Ui.Reset();
+            using (var site = new Site())
+            {
+                site.Add("/", Site.Results("[[], []]"));
+                var plugin = Ui.Open("restart", new Host());
+                var form = plugin.FrmPlugin;
+                int browser = Ui.Get<Process>(form, "process").Id;
+                Ui.Call(() => Ui.Get<TextBox>(form, "crawlText").Text = "1");
+
+                Ui.Call(() => Ui.Get<Button>(form, "BtnCrawl").PerformClick());
+                Ui.Until(() => Ui.Get<Process>(form, "process").Id != browser && site.Count("/") == 2, 60);
+
+                Assert.False(Ui.Get<Process>(form, "process").HasExited);
                 Assert.Empty(Ui.Errors);
                 Ui.Call(() => plugin.PluginForm().Close());
             }

@@ -52,18 +52,25 @@ namespace Obsalin.Tests
             return invoker;
         }
 
-        public static T Call<T>(Func<T> func) => (T)Invoker.Invoke(func);
+        /// <summary>Runs func on the UI thread, posting again while it waits, so that a loop that missed the call wakes.</summary>
+        public static T Call<T>(Func<T> func)
+        {
+            var call = Invoker.BeginInvoke(func);
+            while (!call.AsyncWaitHandle.WaitOne(100))
+                Post(() => { });
+            return (T)Invoker.EndInvoke(call);
+        }
 
-        public static void Call(Action action) => Invoker.Invoke(action);
+        public static void Call(Action action) => Call(() => { action(); return true; });
 
         public static void Post(Action action) => Invoker.BeginInvoke(action);
 
-        public static void Until(Func<bool> condition, int seconds)
+        public static void Until(Func<bool> condition, int seconds, [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             var end = DateTime.Now.AddSeconds(seconds);
             while (!Call(condition))
             {
-                Assert.True(DateTime.Now < end, "timed out; UI errors: " + string.Join("\n", Errors));
+                Assert.True(DateTime.Now < end, $"timed out at line {line}; UI errors: " + string.Join("\n", Errors));
                 Thread.Sleep(200);
             }
         }
@@ -71,13 +78,16 @@ namespace Obsalin.Tests
         public static T Get<T>(object form, string name) =>
             (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 
-        /// <summary>A plug-in for a new account, over a saved session when setup is given.</summary>
+        /// <summary>
+        /// A plug-in for a new account, on a saved session (changed by setup) when shown or set up. The
+        /// session is left in some process, so that Continue shows once the shown form has loaded.
+        /// </summary>
         public static AppPlugin Open(string code, Host host, Action<AppSession> setup = null, bool show = true)
         {
-            if (setup != null)
+            if (setup != null || show)
             {
-                var session = new AppSession(code, code, new AppSettings());
-                setup(session);
+                var session = new AppSession(code, code, new AppSettings()) { LastProcess = "Opened" };
+                setup?.Invoke(session);
                 Directory.CreateDirectory("NeumBihCom");
                 File.WriteAllText($"NeumBihCom/{code}_1.json", JsonConvert.SerializeObject(session));
             }
@@ -85,7 +95,7 @@ namespace Obsalin.Tests
             if (show)
             {
                 Call(() => plugin.PluginForm().Show());
-                Until(() => Get<object>(plugin.FrmPlugin, "Driver") != null, 60);
+                Until(() => Get<Button>(plugin.FrmPlugin, "BtnContinue").Visible, 60);
             }
             return plugin;
         }

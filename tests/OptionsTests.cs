@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -37,7 +38,7 @@ namespace Obsalin.Tests
             Ui.Call(() => Box<TextBox>(dialog, "FilterPhoneInitial").Text = "");
             Assert.Equal(info.Substring(info.IndexOf(CT.Current.PhoneInitial) - 2), Ui.Call(() => Box<Label>(dialog, "FilterPhoneInitialInfo").Text));
             Ui.Call(() => dialog.Close());
-            Ui.Until(() => !Application.OpenForms.OfType<FrmNeumBihComSetting>().Any(), 10);
+            Ui.Until(() => File.ReadAllText("NeumBihCom/options_1.json").Contains("\"Username\":\"bob\""), 10);
             Assert.Empty(Ui.Errors);
             Ui.Call(() => plugin.PluginForm().Close());
 

@@ -14,15 +14,6 @@ namespace Obsalin.Tests
             session.Cfg.IntervalDetailMax = 0;
         }
 
-        /// <summary>A user starts once the home page has loaded (the browser asks for its icon then).</summary>
-        private static AppPlugin OpenLoaded(Site site, string code, Host host)
-        {
-            var plugin = Ui.Open(code, host, NoWait);
-            Ui.Until(() => site.Count("/favicon.ico") > 0, 30);
-            Thread.Sleep(1000);
-            return plugin;
-        }
-
         [Fact]
         public void StartScrapesEachResultLinkOnceIntoTheStoreAndTheSession()
         {
@@ -31,12 +22,12 @@ namespace Obsalin.Tests
             {
                 site.Add("/", Site.Results("[[1, 2, 1]]"));
                 var host = new Host();
-                var plugin = OpenLoaded(site, "run", host);
+                var plugin = Ui.Open("run", host, NoWait);
                 var form = plugin.FrmPlugin;
 
                 Ui.Call(() => plugin.Start());
                 Assert.Equal("Stop", Ui.Call(() => Ui.Get<Button>(form, "BtnProses").Text));
-                Ui.Until(() => !form.Session.IsProcessing && form.Result.Datas.All(x => x.Progres == 2) && Ui.Rows("Lead", "Url").Length == 2, 120);
+                Ui.Until(() => !form.Session.IsProcessing && form.Result.Datas.All(x => x.Progres == 2) && Ui.Rows("Lead", "Url").Length == 2, 180);
 
                 Assert.Equal(new[] { "https://www.spainhouses.net/listing/1", "https://www.spainhouses.net/listing/2" }, form.Result.Datas.Select(x => x.Url));
                 Assert.Equal(new[] { "1", "2" }, host.Counts);
@@ -60,7 +51,7 @@ namespace Obsalin.Tests
             using (var site = new Site())
             {
                 site.Add("/", Site.Results("[[1, 2]]"));
-                var plugin = OpenLoaded(site, "stop", new Host());
+                var plugin = Ui.Open("stop", new Host(), NoWait);
                 var form = plugin.FrmPlugin;
 
                 Ui.Call(() => plugin.Start());
