@@ -33,7 +33,7 @@ namespace WebView2.DevTools.Dom
     }
 
     /// <summary>
-    /// Every call runs off the caller's thread, so a caller may block on it from the UI thread.
+    /// As with the library, a call ends on the caller's thread, so blocking on it there hangs.
     /// </summary>
     public class HtmlElement
     {
@@ -57,10 +57,10 @@ namespace WebView2.DevTools.Dom
         public Task EvaluateFunctionAsync(string script, params object[] args) => this.EvaluateFunctionAsync<object>(script, args);
 
         /// <summary>The element is the script's first argument, followed by args.</summary>
-        public Task<T> EvaluateFunctionAsync<T>(string script, params object[] args)
+        public async Task<T> EvaluateFunctionAsync<T>(string script, params object[] args)
         {
             var values = args.Select(a => a is HtmlElement element ? element._handle : a).ToArray();
-            return Task.Run(() => this._handle.EvaluateFunctionAsync<T>(script, values));
+            return await Task.Run(() => this._handle.EvaluateFunctionAsync<T>(script, values));
         }
     }
 }

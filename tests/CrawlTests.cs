@@ -13,17 +13,18 @@ namespace Obsalin.Tests
             Ui.Reset();
             using (var site = new Site())
             {
-                site.Add("/", Site.Results("[[], [1, 2]]"));
-                site.Add("/api/offers", Site.Offers(1, 2), Site.Offers(2, 3));
+                // The first listing loads no offers; the second page takes longer to walk than the gap before the next page.
+                site.Add("/", Site.Results("[[], [1, 2, 3], [4]]"));
+                site.Add("/api/offers", "none", Site.Offers(1, 2), Site.Offers(2, 3), Site.Offers(4));
                 var plugin = Ui.Open("crawl", new Host());
 
                 Ui.Call(() => Ui.Get<Button>(plugin.FrmPlugin, "BtnCrawl").PerformClick());
                 Assert.True(Ui.Call(() => Ui.Get<Button>(plugin.FrmPlugin, "stopCrawlBtn").Enabled));
-                Ui.Until(() => Ui.Rows("DetailDto", "Ad").Length == 3, 60);
+                Ui.Until(() => Ui.Rows("DetailDto", "Ad").Length == 4, 90);
 
-                Assert.Equal(new[] { "Offer 1", "Offer 2", "Offer 3" }, Ui.Rows("DetailDto", "Ad"));
-                Assert.Equal(new[] { "2026-12-01", "2026-12-02", "2026-12-03" }, Ui.Rows("DetailDto", "HandleDate"));
-                Assert.Equal(2, site.Count("/api/offers"));
+                Assert.Equal(new[] { "Offer 1", "Offer 2", "Offer 3", "Offer 4" }, Ui.Rows("DetailDto", "Ad"));
+                Assert.Equal(new[] { "2026-12-01", "2026-12-02", "2026-12-03", "2026-12-04" }, Ui.Rows("DetailDto", "HandleDate"));
+                Assert.Equal(4, site.Count("/api/offers"));
                 Assert.Contains("\"3\":", File.ReadAllText("NeumBihCom/list.cache"));
                 Assert.Empty(Ui.Errors);
                 Ui.Call(() => plugin.PluginForm().Close());

@@ -138,7 +138,7 @@ namespace Obsalin.Tests
                 return Requests.FindAll(x => x == path).Count;
         }
 
-        /// <summary>Listing ids of each result page; a listing opens in place and calls the offers API.</summary>
+        /// <summary>Listing ids of each result page; a listing opens in place of the list, calls the offers API, and Back shows the list again.</summary>
         public static string Results(string pages) => @"<html><head><meta name='csrf-token' content='tok'></head><body>
 <div id='my-classio-results'><div class='row list'></div><a id='next' aria-label='Next page' rel='next' href='#'>Next</a></div>
 <script>
@@ -152,9 +152,11 @@ document.getElementById('next').onclick = function (e) { e.preventDefault(); pag
 document.querySelector('.list').onclick = function (e) {
   e.preventDefault();
   history.pushState({}, '', e.target.getAttribute('href'));
+  this.innerHTML = 'Detail';
   document.cookie = 'csrf=tok';
   fetch('/api/offers');
 };
+window.onpopstate = render;
 render();
 </script></body></html>";
 

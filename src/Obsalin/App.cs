@@ -35,6 +35,7 @@ namespace Obsalin
         public string IsSaveOnlyHasPhone { get; set; } = "Save only results that have a phone";
         public string Interval { get; set; } = "Interval";
         public string GetDetail { get; set; } = "Get detail";
+        public string GetList { get; set; } = "Get list";
         public string NextPage { get; set; } = "Next page";
         public string Seconds { get; set; } = "seconds";
         public string FilterBlockedUrls { get; set; } = "Blocked URLs (joined by ⣁)";

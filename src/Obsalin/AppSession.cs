@@ -58,8 +58,8 @@ namespace Obsalin
             JmlInsert = 0;
             JmlUpdate = 0;
             JmlIgnored = 0;
-            // Kept in UTC here and in SetData, so compare it only with UTC times.
-            LastUpdate = DateTime.UtcNow;
+            // Local time, as the form sets it.
+            LastUpdate = DateTime.Now;
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace Obsalin
         {
             Results = results;
             Logs = logs;
-            LastUpdate = DateTime.UtcNow;
+            LastUpdate = DateTime.Now;
         }
     }
 }

@@ -51,7 +51,7 @@ namespace Obsalin
                         break;
 
                     // 如果是disabled状态
-                    if (nextButton.GetAttributeAsync("class").GetAwaiter().GetResult().IndexOf("disabled") > -1)
+                    if ((await nextButton.GetAttributeAsync("class")).IndexOf("disabled") > -1)
                          break;
 
                     // These three scrolls are queued and then run together by ExecuteCommand.
@@ -63,10 +63,9 @@ namespace Obsalin
                     await nextButton.ClickAsync();
                     await Task.Delay(2000);
 
-                    // GetDetail returns void, so this loop does not wait for it. The 8-second
-                    // delay is the only spacing between walking a page's listings and the next
+                    // The page's listings are walked before the 8-second delay and the next
                     // page click.
-                    GetDetail();
+                    await GetDetail();
                     await ExecuteCommand();
                     await Task.Delay(8000);
                 }
@@ -177,7 +176,7 @@ namespace Obsalin
             return resultList;
         }
 
-        public async void GetDetail()
+        public async Task GetDetail()
         {
             var resultList = await GetList();
 
@@ -223,12 +222,10 @@ namespace Obsalin
 
                 try
                 {
-                    // With no captured offers response, continue skips the history.back and
-                    // re-anchor steps at the end of this iteration.
-                    if (!RequestInterceptCommunicator.Instance.inteceptEventList.ContainsKey("https://www.spainhouses.net/api/offers"))
-                        continue;
-
-                    var list = RequestInterceptCommunicator.Instance.inteceptEventList["https://www.spainhouses.net/api/offers"];
+                    // With no captured offers response there is nothing to keep, and the walk
+                    // still goes back to the results below.
+                    if (!RequestInterceptCommunicator.Instance.inteceptEventList.TryGetValue("https://www.spainhouses.net/api/offers", out var list))
+                        list = new List<OfferDto>();
 
                     foreach (var item in list)
                     {
@@ -269,7 +266,9 @@ namespace Obsalin
 
                     File.AppendAllText(path + @"/intercept_log.txt", "\n" + "----------" + DateTime.Now.ToString() + "----------" + "\n" + "URL " + url + "\n" + e.Message + "\n" + e.StackTrace);
                     // Any failure here is logged with the listing URL, and the rest of this page
-                    // is skipped.
+                    // is skipped once its offers are dropped and the results are shown again.
+                    RequestInterceptCommunicator.Instance.inteceptEventList.Clear();
+                    await webView21.CoreWebView2.ExecuteScriptAsync("history.back()");
                     break;
                 }
 

@@ -171,7 +171,7 @@ namespace Obsalin
             this.LblOptions.Text = lc.Options;
             this.IsSaveOnlyHasPhone.Text = lc.IsSaveOnlyHasPhone;
             this.LblInterval.Text = lc.Interval;
-            this.LblIntervalList.Text = lc.GetDetail;
+            this.LblIntervalList.Text = lc.GetList;
             this.LblIntervalNextPage.Text = lc.NextPage;
             this.LblIntervalDetail.Text = lc.GetDetail;
             this.LblSecond1.Text = lc.Seconds;
