@@ -165,7 +165,7 @@ namespace Obsalin
             this.ClientSize = new Size(600, 450);
             this.Controls.Add(this.Tab1);
             this.Name = "FrmNeumBihComSetting";
-            this.Load += new EventHandler(this.FrmZooplaCoUkSetting_Load);
+            this.Load += new EventHandler(this.FrmNeumBihComSetting_Load);
             this.ResumeLayout(false);
         }
 

@@ -63,7 +63,7 @@ namespace Obsalin
                 this.SetFilterPhoneInitial();
         }
 
-        private void FrmZooplaCoUkSetting_Load(
+        private void FrmNeumBihComSetting_Load(
             object sender,
             EventArgs e
         )
