@@ -17,11 +17,9 @@ internal class Module1
         if (Assembly.GetExecutingAssembly().FullName == Assembly.GetCallingAssembly().FullName)
         {
             var stringBuilder = new StringBuilder();
-            var text = value;
-            for (var index = 0; index < text.Length; index++)
+            for (var index = 0; index < value.Length; index++)
             {
-                char c = text[index];
-                stringBuilder.Append((char)(c ^ key));
+                stringBuilder.Append((char)(value[index] ^ key));
             }
             return stringBuilder.ToString();
         }

@@ -2,7 +2,6 @@ using Microsoft.Web.WebView2.Core;
 using Newtonsoft.Json;
 using Obsalin.Shared;
 using Obsalin.Shared.WebView2;
-using Sunny.UI;
 using System;
 using System.IO;
 using System.Linq;
@@ -99,8 +98,7 @@ namespace Obsalin
 
         private void AddProcess()
         {
-            UIProcessBar progres = this.Progres;
-            progres.Value = progres.Value + 1;
+            this.Progres.Value += 1;
         }
 
         private int _waitingSeconds;
