@@ -183,21 +183,21 @@ namespace Obsalin
 
         public void SetFilterPhoneInitial()
         {
-            string s1 = Module1.SERT("", 565751449);
+            string info = Module1.SERT("", 565751449);
             try
             {
                 this.FilterPhoneInitial.Text = this.FilterPhoneInitial.Text.Replace(Module1.SERT("朒", 1153918773), "");
                 this.Session.Cfg.FilterPhoneInitial = this.FilterPhoneInitial.Text;
                 if (!string.IsNullOrEmpty(this.PhoneFormat.Text) && !string.IsNullOrEmpty(this.FilterPhoneInitial.Text))
                 {
-                    string s2 = StringHelper.GetBetween(this.PhoneFormat.Text, Module1.SERT("샔", 1211875580), Module1.SERT("信", 1732333512));
+                    string prefix = StringHelper.GetBetween(this.PhoneFormat.Text, Module1.SERT("샔", 1211875580), Module1.SERT("信", 1732333512));
                     if (!string.IsNullOrEmpty(this.FilterPhoneInitial.Text))
                     {
-                        string[] s3 = this.FilterPhoneInitial.Text.Split(Module1.SERT("᪆", 705174205), StringSplitOptions.None);
-                        List<string> _phones = new List<string>();
-                        foreach (string s4 in s3)
-                            _phones.Add(s2 + s4 + Module1.SERT("뀒뀒", 1106686058));
-                        s1 = string.Join(Module1.SERT("鲣鲯", 366517391), _phones);
+                        string[] initials = this.FilterPhoneInitial.Text.Split(Module1.SERT("᪆", 705174205), StringSplitOptions.None);
+                        List<string> phones = new List<string>();
+                        foreach (string initial in initials)
+                            phones.Add(prefix + initial + Module1.SERT("뀒뀒", 1106686058));
+                        info = string.Join(Module1.SERT("鲣鲯", 366517391), phones);
                     }
                 }
             }
@@ -205,7 +205,7 @@ namespace Obsalin
             {
                 App.Debug(Module1.SERT("", 1541150377) + e.Message, Module1.SERT("ᱲ᱅᱅᱘᱅", 793582647));
             }
-            this.FilterPhoneInitialInfo.Text = s1 + Module1.SERT("罞罐", 959217520) + BaseConfig<CT>.Current.PhoneInitial;
+            this.FilterPhoneInitialInfo.Text = info + Module1.SERT("罞罐", 959217520) + BaseConfig<CT>.Current.PhoneInitial;
         }
 
         protected override void Dispose(bool disposing)
