@@ -110,7 +110,7 @@ namespace Obsalin
         )
         {
             if (this.SdhInit)
-                this.Session.Cfg.Password = this.Password.Text.EncryptRSA(Module1.SERT(@"ꕝ", 1601339842));
+                this.Session.Cfg.Password = this.Password.Text.Encrypt(Module1.SERT(@"ꕝ", 1601339842));
         }
         private void Interval_TextChanged(
             object sender,
@@ -147,7 +147,7 @@ namespace Obsalin
             Username.Text = cfg.Username;
             Password.Text = "";
             if (!string.IsNullOrEmpty(cfg.Password))
-                Password.Text = cfg.Password.DecryptRSA(Module1.SERT(@"ꕝ", 1601339842));
+                Password.Text = cfg.Password.Decrypt(Module1.SERT(@"ꕝ", 1601339842));
             FilterPhoneInitial.Text = cfg.FilterPhoneInitial;
             this.PhoneFormat.SelectedIndex = this.PhoneFormat.FindStringExact(cfg.PhoneFormat);
             this.IsSaveOnlyHasPhone.Checked = cfg.IsSaveOnlyHasPhone;

@@ -64,13 +64,13 @@ namespace Obsalin
             return values.Aggregate(text, (current, value) => current.Replace(value, ""));
         }
 
-        /// <summary>The inverse of DecryptRSA: the text ciphered with the key, as hex char codes.</summary>
-        public static string EncryptRSA(this string text, string key)
+        /// <summary>The inverse of Decrypt: the text ciphered with the key, as hex char codes.</summary>
+        public static string Encrypt(this string text, string key)
         {
             return string.Concat(Module1.XorCipher(text, key).Select(c => ((int)c).ToString("x4")));
         }
 
-        public static string DecryptRSA(this string text, string key)
+        public static string Decrypt(this string text, string key)
         {
             var chars = Enumerable.Range(0, text.Length / 4).Select(i => (char)Convert.ToInt32(text.Substring(i * 4, 4), 16));
             return Module1.XorCipher(new string(chars.ToArray()), key);
